@@ -38,6 +38,10 @@ public class MenuController : MonoBehaviour {
 				break;
 		}
 
+		if (Application.internetReachability != NetworkReachability.NotReachable) {
+			EventManager.OnUploadOfflineHighscores();
+		}
+
 		if (PreferencesManager.GetString(PreferencesManager.KEY_PLAYER, "").Length == 0) {
 			SceneManager.LoadScene("Player");
 		}
