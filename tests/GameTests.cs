@@ -19,6 +19,7 @@ public class GameTests : IDisposable {
 	StringWriter output = new StringWriter();
 	TextWriter console = Console.Out;
 	CultureInfo culture = CultureInfo.CurrentUICulture;
+	string prefs = Path.GetTempFileName();
 
 	static GameTests () {
 		Scenes.Register();
@@ -28,7 +29,7 @@ public class GameTests : IDisposable {
 		foreach (GameObject obj in Engine.objects.ToList()) {
 			Object.Destroy(obj);
 		}
-		PlayerPrefs.path = Path.GetTempFileName();
+		PlayerPrefs.path = prefs;
 		Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 		CultureInfo.CurrentUICulture = new CultureInfo("en-GB");
 		Console.SetOut(output);
@@ -37,6 +38,7 @@ public class GameTests : IDisposable {
 	public void Dispose () {
 		Console.SetOut(console);
 		CultureInfo.CurrentUICulture = culture;
+		File.Delete(prefs);
 	}
 
 	static void Open (string scene) {
