@@ -69,9 +69,9 @@ public class EventManager : MonoBehaviour {
 
 	#region Highscores
 
-	public static void OnNewHighscore (int score, bool gameInProgess) {
+	public static void OnNewHighscore (int score, bool gameInProgress) {
 		if (newHighscoreEventHandler != null) {
-			newHighscoreEventHandler(SENDER, new NewHighscoreEventArgs() { score = score, gameInProgress = gameInProgess});
+			newHighscoreEventHandler(SENDER, new NewHighscoreEventArgs() { score = score, gameInProgress = gameInProgress});
 		}
 	}
 
