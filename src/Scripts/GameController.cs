@@ -34,7 +34,7 @@ public class GameController : MonoBehaviour {
 		score = 0;
 		scoreText.text = score.ToString();
 		highscore = PreferencesManager.GetInt(prefsHighscoreKey, 0);
-		level = PreferencesManager.GetInt(PreferencesManager.KEY_DIFFICULTY_LEVEL, 1);
+		level = PreferencesManager.GetInt(PreferencesManager.KEY_DIFFICULTY_LEVEL, Constants.DIFFICULTY_LEVEL_EASY);
 		highscoreText.text = highscore.ToString();
 
 		// Find all game objects with name "Star {0}"

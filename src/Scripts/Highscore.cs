@@ -39,13 +39,13 @@ public class Highscore : MonoBehaviour {
 		};
 
 		if (scores[0] != -1) {
-			StartCoroutine(UploadOffline(username, scores[0], 1, PreferencesManager.KEY_DIFFICULTY_LEVEL_NEW_HIGHSCORE_EASY));
+			StartCoroutine(UploadOffline(username, scores[0], Constants.DIFFICULTY_LEVEL_EASY, PreferencesManager.KEY_DIFFICULTY_LEVEL_NEW_HIGHSCORE_EASY));
 		}
 		if (scores[1] != -1) {
-			StartCoroutine(UploadOffline(username, scores[1], 2, PreferencesManager.KEY_DIFFICULTY_LEVEL_NEW_HIGHSCORE_MEDIUM));
+			StartCoroutine(UploadOffline(username, scores[1], Constants.DIFFICULTY_LEVEL_MEDIUM, PreferencesManager.KEY_DIFFICULTY_LEVEL_NEW_HIGHSCORE_MEDIUM));
 		}
 		if (scores[2] != -1) {
-			StartCoroutine(UploadOffline(username, scores[2], 3, PreferencesManager.KEY_DIFFICULTY_LEVEL_NEW_HIGHSCORE_HARD));
+			StartCoroutine(UploadOffline(username, scores[2], Constants.DIFFICULTY_LEVEL_HARD, PreferencesManager.KEY_DIFFICULTY_LEVEL_NEW_HIGHSCORE_HARD));
 		}
 	}
 
@@ -54,7 +54,7 @@ public class Highscore : MonoBehaviour {
 	}
 
 	IEnumerator Upload (string username, int score) {
-		int level = PreferencesManager.GetInt(PreferencesManager.KEY_DIFFICULTY_LEVEL, 1);
+		int level = PreferencesManager.GetInt(PreferencesManager.KEY_DIFFICULTY_LEVEL, Constants.DIFFICULTY_LEVEL_EASY);
 		WWW www = new WWW(string.Format("{0}{1}/add/{2}/{3}", webUrl, privateCodes[level - 1], WWW.EscapeURL(username), score));
 		yield return www;
 
@@ -73,7 +73,7 @@ public class Highscore : MonoBehaviour {
 	}
 
 	IEnumerator Download () {
-		int level = PreferencesManager.GetInt(PreferencesManager.KEY_DIFFICULTY_LEVEL, 1);
+		int level = PreferencesManager.GetInt(PreferencesManager.KEY_DIFFICULTY_LEVEL, Constants.DIFFICULTY_LEVEL_EASY);
 		WWW www = new WWW(string.Format("{0}{1}/pipe/10", webUrl, publicCodes[level - 1]));
 		yield return www;
 
